@@ -94,7 +94,7 @@ namespace Starcrossed
 
         public void Update(Vector2 Position, List<CheckPoint> checkpoints, Asteroid endasteroid, InGameState ingamestate)
         {
-            if (ingamestate != InGameState.DEFAULT)
+            if (ingamestate != InGameState.GameStart)
             {
                 PointToNextCheckPoint(Position, checkpoints, endasteroid, false);
             }

@@ -128,7 +128,7 @@ namespace Starcrossed
             }
         }
 
-        public static void SetSoundEffectInstance(string path, float? volume, float? pitch, float? pan)
+        public static void SetSoundEffectInstance(string path, float? volume, float? pitch = null, float? pan = null)
         {
             if (PlaySoundEffects)
             {
@@ -190,7 +190,7 @@ namespace Starcrossed
             }
         }
 
-        public static void PlaySoundEffect(string path, float volume, float pitch, float pan)
+        public static void PlaySoundEffect(string path, float volume, float pitch, float pan = 0)
         {
             if (PlaySoundEffects)
             {

@@ -146,7 +146,7 @@ namespace Starcrossed
             AudioHandler.StopSoundEffectInstance("Sounds/sun");
         }
 
-        protected override void OnExiting(object sender, System.EventArgs args)
+        protected override void OnExiting(object sender, ExitingEventArgs args)
         {
             base.OnExiting(sender, args);
             Vibration.Stop();

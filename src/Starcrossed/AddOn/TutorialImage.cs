@@ -67,7 +67,7 @@ namespace Starcrossed
                         sprites[1].Position += new Vector2(-0.8f, 0.5f);
                     }
 
-                    if (Ingamestate == InGameState.Start)
+                    if (Ingamestate == InGameState.GameStart)
                     {
                         sprites[1].Color = Color.FromNonPremultiplied(255, 255, 255, 0);
                         sprites[2].Color = Color.FromNonPremultiplied(255, 255, 255, 0);
@@ -88,7 +88,7 @@ namespace Starcrossed
             {
                 sprites[0].Color = Color.FromNonPremultiplied(255,255,255, (int)MathHelper.Lerp(sprites[0].Color.A, 255 - MathHelper.Clamp(Vector2.Distance(AstronautPosition, position) - 500, 0, 255), 0.3f));
             }
-            else if (Ingamestate == InGameState.Start)
+            else if (Ingamestate == InGameState.GameStart)
             {
                 sprites[0].Color = Color.FromNonPremultiplied(255, 255, 255, 0);
             }
