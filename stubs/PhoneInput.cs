@@ -16,6 +16,7 @@ namespace Starcrossed
         private const string SDL = "libSDL2-2.0.so.0";
         private const int GameControllerType = 1;
         private const int BackButton = 4;
+        private const uint LeftMouseButton = 1;
 
         [DllImport(SDL)]
         private static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
@@ -25,6 +26,8 @@ namespace Starcrossed
         private static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
         [DllImport(SDL)]
         private static extern void SDL_JoystickUpdate();
+        [DllImport(SDL)]
+        private static extern uint SDL_GetMouseState(out int x, out int y);
 
         private static MethodInfo addevent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static, null,
             new Type[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) }, null);
@@ -55,9 +58,10 @@ namespace Starcrossed
             }
             escapedown = escape;
 
-            MouseState mouse = Mouse.GetState();
-            Vector2 position = new Vector2(mouse.X, mouse.Y);
-            bool pressed = mouse.LeftButton == ButtonState.Pressed;
+            //the mouse as SDL's window events left it: MonoGame's Mouse asks the X server, which under Xvfb misses drags
+            int x, y;
+            bool pressed = (SDL_GetMouseState(out x, out y) & LeftMouseButton) != 0;
+            Vector2 position = new Vector2(x, y);
             if (pressed && !mousedown)
             {
                 Touch(TouchLocationState.Pressed, position);
