@@ -41,6 +41,23 @@ namespace Starcrossed
             TouchPanel.EnableMouseTouchPoint = true;
             TouchPanel.EnableMouseGestures = true;
             backbutton = SDL_JoystickOpen(SDL_JoystickAttachVirtual(GameControllerType, 6, 15, 0));
+
+            //a key press can begin and end between two updates, so Escape is taken from the window's key events
+            game.Window.KeyDown += (sender, e) =>
+            {
+                if (e.Key == Keys.Escape && !escapedown)
+                {
+                    escapedown = true;
+                    PressBack();
+                }
+            };
+            game.Window.KeyUp += (sender, e) =>
+            {
+                if (e.Key == Keys.Escape)
+                {
+                    escapedown = false;
+                }
+            };
         }
 
         public override void Update(GameTime gameTime)
@@ -50,13 +67,6 @@ namespace Starcrossed
                 SetBack(0);
                 backheld = false;
             }
-
-            bool escape = Keyboard.GetState().IsKeyDown(Keys.Escape);
-            if (escape && !escapedown)
-            {
-                PressBack();
-            }
-            escapedown = escape;
 
             //the mouse as SDL's window events left it: MonoGame's Mouse asks the X server, which under Xvfb misses drags
             int x, y;
