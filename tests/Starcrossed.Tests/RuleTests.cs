@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Starcrossed.Tests
+{
+    /// <summary>
+    /// The rules that the jobs rest on, through the game's own classes; none of these steps the game.
+    /// </summary>
+    [Collection("Phone")]
+    public class RuleTests
+    {
+        private Phone phone;
+
+        public RuleTests(Phone phone)
+        {
+            this.phone = phone;
+        }
+
+        [Fact]
+        public void TheMarketplaceAnswersUnpaidSoThePurchasePromptBuysNothing()
+        {
+            phone.Said();
+            LevelComplete.PromptPurchase(Task.CompletedTask);
+            Assert.DoesNotContain("marketplace", phone.Said());
+            Assert.True(Game1.TRIAL);
+        }
+
+        [Theory]
+        [InlineData(99, 1)]
+        [InlineData(100, 2)]
+        [InlineData(299, 3)]
+        public void StarsComeFromTheLevelsRanksAndALowerScoreKeepsTheHighScore(int score, int stars)
+        {
+            Phone.RemoveLeaderboard();
+            LevelComplete.Init(5);
+            Level.Ranks = new List<int> { 100, 200, 300 };
+            LevelComplete.SortScores(new ScoreObject(TimeSpan.Zero, 0, score, 0));
+            LevelComplete.SortScores(new ScoreObject(TimeSpan.Zero, 0, score - 90, 0));
+
+            Assert.Equal(score.ToString(), Phone.Leaderboard(5).Element("HighScore").Value);
+            Assert.Equal(stars.ToString(), Phone.Leaderboard(5).Element("Stars").Value);
+            Assert.Equal("false", Phone.Leaderboard(6).Element("Locked").Value);
+        }
+
+        [Fact]
+        public void TheTrialOpensNoLevelPastItsLast()
+        {
+            Phone.WriteLeaderboard(1, LevelComplete.TRIALLEVELCOUNT + 2);
+            LevelComplete.Init(0);
+            LevelComplete.UnlockLevel(LevelComplete.TRIALLEVELCOUNT + 1);
+            LevelComplete.UnlockLevel(LevelComplete.TRIALLEVELCOUNT);
+            Assert.Equal("true", Phone.Leaderboard(LevelComplete.TRIALLEVELCOUNT + 1).Element("Locked").Value);
+            Assert.Equal("false", Phone.Leaderboard(LevelComplete.TRIALLEVELCOUNT).Element("Locked").Value);
+        }
+
+        [Fact]
+        public void ResetProgressLeavesOnlyTheFirstLevelOpen()
+        {
+            Phone.WriteLeaderboard(10);
+            LevelComplete.Init(0);
+            LevelComplete.ResetScores();
+            Assert.Equal("false", Phone.Leaderboard(0).Element("Locked").Value);
+            for (int i = 1; i < LevelSelect.LevelCount; i++)
+            {
+                Assert.Equal("true", Phone.Leaderboard(i).Element("Locked").Value);
+            }
+        }
+
+        [Fact]
+        public void LevelDataIsReadFromLevelDefinitions()
+        {
+            LightManager.Initialize();
+            Level level = LevelDataLoader.GetLevel(3);
+            Assert.Equal("Sunrise", Level.LevelName);
+            Assert.Equal(new Vector2(0, -200), level.StartPosition);
+            Assert.Equal(new List<int> { 230, 350, 470 }, Level.Ranks);
+            Assert.Equal(AsteroidType.Start, level.Asteroids[0].Type);
+            Assert.Equal(AsteroidType.Home, level.Asteroids[1].Type);
+            Assert.Equal(new Vector2(0, -1700), level.EndPosition);
+            Assert.Equal(96, level.Asteroids[0].Size);
+            Assert.Equal(6, Level.MaxCoins);
+            Assert.Equal(0.7f * 1280, level.Suns[0].Size, 2);
+            Assert.Equal(3.5f * 512, level.PlayAreaCircles[0].Size, 2);
+        }
+
+        [Theory]
+        [InlineData(8, 38)]
+        [InlineData(6, 43)]
+        public void TheSunsOrbBurnsAndABlackHoleSwallows(int levelnumber, float degrees)
+        {
+            LightManager.Initialize();
+            Level level = LevelDataLoader.GetLevel(levelnumber);
+            Astronaut astronaut = new Astronaut(level.StartPosition);
+            astronaut.SnapToClosest(level.Asteroids);
+            //thrown as hard as a full shot, the given degrees clockwise from straight up
+            float angle = MathHelper.ToRadians(degrees);
+            astronaut.AsteroidExplosion(new Vector2((float)Math.Sin(angle), -(float)Math.Cos(angle)), 0.85f);
+            InGameState state = InGameState.GamePlay;
+            for (int i = 0; i < 100 && state == InGameState.GamePlay; i++)
+            {
+                astronaut.Update(ref level, ref state, TimeSpan.Zero);
+            }
+            Assert.Equal(InGameState.GameEndFailure, state);
+        }
+
+        [Fact]
+        public void SpaceFreezesAtTheThermometersLowerLimit()
+        {
+            LightManager.Initialize();
+            Level level = LevelDataLoader.GetLevel(0);
+            Astronaut astronaut = new Astronaut(level.StartPosition);
+            astronaut.SnapToClosest(level.Asteroids);
+            astronaut.AsteroidExplosion(new Vector2(-1, 0), 0.01f);
+            InGameState state = InGameState.GamePlay;
+            int updates = 0;
+            while (state == InGameState.GamePlay && updates < 1000)
+            {
+                astronaut.Update(ref level, ref state, TimeSpan.Zero);
+                updates++;
+            }
+            Thermometer thermometer = new Thermometer();
+            Assert.Equal(InGameState.GameEndFailure, state);
+            Assert.Equal((thermometer.Half - thermometer.Min - 1) / 0.5f, updates, 2f);
+        }
+
+        [Theory]
+        [InlineData(1, 6 * 50 - 100)]
+        [InlineData(4, 0)]
+        public void TheTimeBonusIsFiftyACoinLessAHundredASecond(int seconds, int bonus)
+        {
+            LightManager.Initialize();
+            Level level = LevelDataLoader.GetLevel(0);
+            Astronaut astronaut = new Astronaut(level.StartPosition);
+            astronaut.SnapToClosest(level.Asteroids);
+            astronaut.AsteroidExplosion(new Vector2(-1, 0), 0.01f);
+            InGameState state = InGameState.GamePlay;
+            for (int i = 0; i < seconds; i++)
+            {
+                astronaut.Update(ref level, ref state, TimeSpan.FromSeconds(1));
+            }
+            astronaut.EndLevel();
+            Assert.Equal(bonus, astronaut.TimeBonus);
+        }
+
+        [Fact]
+        public void TheCoinMultiplierRisesWithEachCoinAndExpires()
+        {
+            Score score = new Score();
+            score.Init();
+            score.Add(10, Vector2.Zero);
+            score.Add(10, Vector2.Zero);
+            score.Add(30, Vector2.Zero);
+            Assert.Equal(10 + 20 + 90, score.TotalScore);
+            for (int i = 0; i < 30; i++)
+            {
+                score.Update();
+            }
+            Assert.Equal(4, score.GetMultiplier);
+            score.Update();
+            score.Add(10, Vector2.Zero);
+            Assert.Equal(10 + 20 + 90 + 10, score.TotalScore);
+        }
+
+        [Fact]
+        public void FlightAndLandingBonusesBeginPastTheirThresholds()
+        {
+            AerialBonus.Reset(Vector2.Zero);
+            AerialBonus.LandPos = new Vector2(0, 1500);
+            Assert.Equal(0, AerialBonus.CalculateFlightBonus());
+            AerialBonus.LandPos = new Vector2(0, 2000);
+            Assert.Equal(300, AerialBonus.CalculateFlightBonus());
+            Assert.Equal(0, AerialBonus.CalculateMomentumBonus(2));
+            Assert.Equal(150, AerialBonus.CalculateMomentumBonus(2.5f));
+        }
+
+        [Fact]
+        public void TheTimerStopsAtNineMinutesFiftyNine()
+        {
+            Timer timer = new Timer();
+            timer.Run(TimeSpan.FromMinutes(9.5));
+            timer.Run(TimeSpan.FromMinutes(1));
+            Assert.Equal(new TimeSpan(0, 0, 9, 59, 999), timer.CurrentTime);
+        }
+
+        [Fact]
+        public void SlerpTakesTheShortWayAcrossTheSeamAtPi()
+        {
+            Assert.Equal(Math.PI, Math.Abs(Spinor.Slerp2D(3f, -3f, 0.5f)), 3);
+            Assert.Equal(0.5, Spinor.Slerp2D(0f, 1f, 0.5f), 3);
+        }
+
+        [Fact]
+        public void ConcatWritesNegativesAndPadding()
+        {
+            Assert.Equal("-42", new StringBuilder().Concat(-42).ToString());
+            Assert.Equal("-2147483648", new StringBuilder().Concat(int.MinValue).ToString());
+            Assert.Equal("007", new StringBuilder().Concat(7, 3).ToString());
+            Assert.Equal("-005", new StringBuilder().Concat(-5, 3).ToString());
+            Assert.Equal("FF", new StringBuilder().Concat(255u, 0, '0', 16).ToString());
+        }
+    }
+}
