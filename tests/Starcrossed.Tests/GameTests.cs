@@ -32,9 +32,7 @@ namespace Starcrossed.Tests
         public void OptionsTurnSoundAndVibrationOffAndOnAndResetProgress()
         {
             Phone.WriteLeaderboard(4);
-            phone.ToMenu();
-            phone.Tap(752, 432);
-            phone.Frames(30);
+            phone.OpenOptions();
 
             phone.Tap(752, 368);
             phone.Frames(10);
@@ -67,9 +65,7 @@ namespace Starcrossed.Tests
         public void ResetProgressAnsweredNoKeepsIt()
         {
             Phone.WriteLeaderboard(4);
-            phone.ToMenu();
-            phone.Tap(752, 432);
-            phone.Frames(30);
+            phone.OpenOptions();
             phone.Tap(752, 205);
             phone.Frames(10);
             phone.Tap(275, 275);
@@ -80,9 +76,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void CreditsTakeTheTapThatClosesThem()
         {
-            phone.ToMenu();
-            phone.Tap(752, 432);
-            phone.Frames(30);
+            phone.OpenOptions();
             phone.Tap(752, 259);
             phone.Frames(10);
             Assert.True(OptionsMenu.IsCreditsDisplayed);
@@ -96,9 +90,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void LevelSelectStartsAnOpenLevelOnlyAndFlicksBetweenWorlds()
         {
-            Phone.WriteLeaderboard(1);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(1);
             phone.Tap(150, 364);
             phone.Frames(30);
             Assert.Equal(GameState.LevelSelect, Game1.CurrentState);
@@ -119,9 +111,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void LevelStartZoomsFasterWhileTouchedThenHowToPlayClosesOnOk()
         {
-            Phone.WriteLeaderboard(1);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(1);
             phone.Tap(175, 240);
             phone.Until(() => Game1.CurrentState == GameState.InGame);
             Assert.Equal("First Flight", Level.LevelName);
@@ -138,9 +128,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void AShotDownThrowsTheAstronautUpThroughTheCoinsToHome()
         {
-            Phone.WriteLeaderboard(1);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(1);
             phone.StartLevel(175, 240);
             phone.Said();
             phone.Fire(0, 1);
@@ -155,9 +143,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void LevelCompleteSavesTheHighScoreAndStarsAndNextStartsTheNextLevel()
         {
-            Phone.WriteLeaderboard(2);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(2);
             phone.StartLevel(150, 364);
             phone.Fire(28, 1);
             phone.Until(() => phone.Screen == InGameState.GameEndSuccess, 300);
@@ -179,9 +165,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void ABlackHoleFailsTheLevelAndBackGoesToLevelSelect()
         {
-            Phone.WriteLeaderboard(10);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(10);
             //up the wheel to its last level, number 10
             phone.Drag(new Vector2(175, 420), new Vector2(175, 60), 8);
             phone.Frames(60);
@@ -199,9 +183,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void AFreezeFailsTheLevelAndRestartReplaysIt()
         {
-            Phone.WriteLeaderboard(1);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(1);
             phone.StartLevel(175, 240);
             phone.Fire(0, 0.3f);
             phone.Until(() => phone.Screen != InGameState.GamePlay, 400);
@@ -216,9 +198,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void PauseOnLostFocusOrBackResumesWhereItWasAndGoesBackToLevelSelect()
         {
-            Phone.WriteLeaderboard(1);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(1);
             phone.StartLevel(175, 240);
 
             phone.LoseFocus();
@@ -240,9 +220,7 @@ namespace Starcrossed.Tests
         public void TheTrialEndsAfterItsLastLevelAndATapReturnsToLevelSelect()
         {
             Assert.True(Game1.TRIAL);
-            Phone.WriteLeaderboard(10);
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(10);
             phone.Drag(new Vector2(175, 420), new Vector2(175, 60), 8);
             phone.Frames(60);
             phone.StartLevel(175, 240);
@@ -264,8 +242,7 @@ namespace Starcrossed.Tests
         {
             bool exiting = false;
             phone.Game.Exiting += (sender, e) => exiting = true;
-            phone.ToMenu();
-            phone.ToLevelSelect();
+            phone.ToLevelSelect(1);
             phone.ToMenu();
             phone.Back();
             phone.Until(() => Game1.CurrentState == GameState.Exit, 30);

@@ -161,10 +161,23 @@ namespace Starcrossed.Tests
         }
 
         /// <summary>
-        /// From the main menu, taps Play and waits for the level select wheel.
+        /// Backs out to the main menu and opens the options sprocket's fan.
         /// </summary>
-        public void ToLevelSelect()
+        public void OpenOptions()
         {
+            ToMenu();
+            Tap(752, 432);
+            Frames(30);
+        }
+
+        /// <summary>
+        /// For a player who has opened the given number of levels, backs out to the main menu, taps Play
+        /// and waits for the level select wheel.
+        /// </summary>
+        public void ToLevelSelect(int open)
+        {
+            WriteLeaderboard(open);
+            ToMenu();
             Tap(200, 315);
             Until(() => Game1.CurrentState == GameState.LevelSelect);
             Frames(60);

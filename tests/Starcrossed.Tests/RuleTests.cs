@@ -87,18 +87,28 @@ namespace Starcrossed.Tests
             Assert.Equal(3.5f * 512, level.PlayAreaCircles[0].Size, 2);
         }
 
+        /// <summary>
+        /// Loads a level as Game1 does, stands the astronaut at its start and throws him as a blast would.
+        /// </summary>
+        private static Astronaut Throw(int levelnumber, Vector2 direction, float force, out Level level)
+        {
+            LightManager.Initialize();
+            level = LevelDataLoader.GetLevel(levelnumber);
+            Astronaut astronaut = new Astronaut(level.StartPosition);
+            astronaut.SnapToClosest(level.Asteroids);
+            astronaut.AsteroidExplosion(direction, force);
+            return astronaut;
+        }
+
         [Theory]
         [InlineData(8, 38)]
         [InlineData(6, 43)]
         public void TheSunsOrbBurnsAndABlackHoleSwallows(int levelnumber, float degrees)
         {
-            LightManager.Initialize();
-            Level level = LevelDataLoader.GetLevel(levelnumber);
-            Astronaut astronaut = new Astronaut(level.StartPosition);
-            astronaut.SnapToClosest(level.Asteroids);
             //thrown as hard as a full shot, the given degrees clockwise from straight up
             float angle = MathHelper.ToRadians(degrees);
-            astronaut.AsteroidExplosion(new Vector2((float)Math.Sin(angle), -(float)Math.Cos(angle)), 0.85f);
+            Level level;
+            Astronaut astronaut = Throw(levelnumber, new Vector2((float)Math.Sin(angle), -(float)Math.Cos(angle)), 0.85f, out level);
             InGameState state = InGameState.GamePlay;
             for (int i = 0; i < 100 && state == InGameState.GamePlay; i++)
             {
@@ -110,11 +120,8 @@ namespace Starcrossed.Tests
         [Fact]
         public void SpaceFreezesAtTheThermometersLowerLimit()
         {
-            LightManager.Initialize();
-            Level level = LevelDataLoader.GetLevel(0);
-            Astronaut astronaut = new Astronaut(level.StartPosition);
-            astronaut.SnapToClosest(level.Asteroids);
-            astronaut.AsteroidExplosion(new Vector2(-1, 0), 0.01f);
+            Level level;
+            Astronaut astronaut = Throw(0, new Vector2(-1, 0), 0.01f, out level);
             InGameState state = InGameState.GamePlay;
             int updates = 0;
             while (state == InGameState.GamePlay && updates < 1000)
@@ -122,9 +129,9 @@ namespace Starcrossed.Tests
                 astronaut.Update(ref level, ref state, TimeSpan.Zero);
                 updates++;
             }
-            Thermometer thermometer = new Thermometer();
+            //space takes half a degree an update from 125: below 1 after 249 updates, which the 250th sees
             Assert.Equal(InGameState.GameEndFailure, state);
-            Assert.Equal((thermometer.Half - thermometer.Min - 1) / 0.5f, updates, 2f);
+            Assert.Equal(250, updates);
         }
 
         [Theory]
@@ -132,11 +139,8 @@ namespace Starcrossed.Tests
         [InlineData(4, 0)]
         public void TheTimeBonusIsFiftyACoinLessAHundredASecond(int seconds, int bonus)
         {
-            LightManager.Initialize();
-            Level level = LevelDataLoader.GetLevel(0);
-            Astronaut astronaut = new Astronaut(level.StartPosition);
-            astronaut.SnapToClosest(level.Asteroids);
-            astronaut.AsteroidExplosion(new Vector2(-1, 0), 0.01f);
+            Level level;
+            Astronaut astronaut = Throw(0, new Vector2(-1, 0), 0.01f, out level);
             InGameState state = InGameState.GamePlay;
             for (int i = 0; i < seconds; i++)
             {
