@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 
@@ -45,6 +46,7 @@ namespace Starcrossed.Tests
             phone.Tap(752, 314);
             phone.Frames(10);
             phone.Said();
+            //sound off and on again: two button clicks that the vibrator must not hear of
             phone.Tap(752, 368);
             phone.Tap(752, 368);
             phone.Frames(10);
@@ -81,6 +83,7 @@ namespace Starcrossed.Tests
             phone.Frames(10);
             Assert.True(OptionsMenu.IsCreditsDisplayed);
             phone.Drag(new Vector2(200, 400), new Vector2(200, 200), 5);
+            Assert.True(OptionsMenu.IsCreditsDisplayed);
             phone.Tap(200, 315);
             phone.Frames(30);
             Assert.False(OptionsMenu.IsCreditsDisplayed);
@@ -116,9 +119,9 @@ namespace Starcrossed.Tests
             phone.Until(() => Game1.CurrentState == GameState.InGame);
             Assert.Equal("First Flight", Level.LevelName);
 
-            phone.Input.Touch(Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed, new Vector2(100, 100));
+            phone.Input.Touch(TouchLocationState.Pressed, new Vector2(100, 100));
             phone.Until(() => phone.Screen != InGameState.GameStart, 60);
-            phone.Input.Touch(Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Released, new Vector2(100, 100));
+            phone.Input.Touch(TouchLocationState.Released, new Vector2(100, 100));
             Assert.Equal(InGameState.HowToPlay, phone.Screen);
             phone.Frames(20);
             phone.Tap(600, 425);
@@ -224,13 +227,13 @@ namespace Starcrossed.Tests
             phone.Drag(new Vector2(175, 420), new Vector2(175, 60), 8);
             phone.Frames(60);
             phone.StartLevel(175, 240);
+            Assert.Equal(LevelComplete.TRIALLEVELCOUNT, LevelSelect.LevelNumber);
             phone.Fire(0, 1);
             phone.Until(() => phone.Screen == InGameState.GameEndSuccess, 300);
             phone.Frames(100);
 
             phone.Tap(528, 416);
             phone.Until(() => Game1.CurrentState == GameState.ProtoPlayGameEnd, 30);
-            Assert.Equal(LevelComplete.TRIALLEVELCOUNT, LevelSelect.LevelCount - 1);
             phone.Frames(40);
             phone.Tap(400, 240);
             phone.Until(() => Game1.CurrentState == GameState.LevelSelect, 10);
