@@ -168,11 +168,7 @@ namespace Starcrossed.Tests
         [Fact]
         public void ABlackHoleFailsTheLevelAndBackGoesToLevelSelect()
         {
-            phone.ToLevelSelect(10);
-            //up the wheel to its last level, number 10
-            phone.Drag(new Vector2(175, 420), new Vector2(175, 60), 8);
-            phone.Frames(60);
-            phone.StartLevel(175, 240);
+            phone.StartLastLevel();
             Assert.Equal(9, LevelSelect.LevelNumber);
             phone.Fire(37, 1);
             phone.Until(() => phone.Screen != InGameState.GamePlay, 300);
@@ -223,10 +219,7 @@ namespace Starcrossed.Tests
         public void TheTrialEndsAfterItsLastLevelAndATapReturnsToLevelSelect()
         {
             Assert.True(Game1.TRIAL);
-            phone.ToLevelSelect(10);
-            phone.Drag(new Vector2(175, 420), new Vector2(175, 60), 8);
-            phone.Frames(60);
-            phone.StartLevel(175, 240);
+            phone.StartLastLevel();
             Assert.Equal(LevelComplete.TRIALLEVELCOUNT, LevelSelect.LevelNumber);
             phone.Fire(0, 1);
             phone.Until(() => phone.Screen == InGameState.GameEndSuccess, 300);

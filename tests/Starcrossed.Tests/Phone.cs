@@ -198,6 +198,17 @@ namespace Starcrossed.Tests
             }
         }
 
+        /// <summary>
+        /// For a player who has opened every level, turns the wheel up to its last level and starts it.
+        /// </summary>
+        public void StartLastLevel()
+        {
+            ToLevelSelect(10);
+            Drag(new Vector2(175, 420), new Vector2(175, 60), 8);
+            Frames(60);
+            StartLevel(175, 240);
+        }
+
         public static void RemoveLeaderboard()
         {
             using (IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication())
