@@ -97,7 +97,13 @@ namespace Starcrossed
             else
             {
                 int int_val = (int)float_val;
+                uint decimal_pad = decimal_places;
 
+                // the integer part of a value between -1 and 0 is 0, which carries no sign
+                if (float_val < 0 && int_val == 0)
+                {
+                    string_builder.Append('-');
+                }
                 Concat(string_builder, int_val, pad_amount, pad_char);
                 string_builder.Append('.');
 
@@ -113,7 +119,7 @@ namespace Starcrossed
 
                 dec_float_val += 0.5f;
 
-                Concat(string_builder, (uint)dec_float_val, 0, '0');
+                Concat(string_builder, (uint)dec_float_val, decimal_pad, '0');
             }
             return string_builder;
         }

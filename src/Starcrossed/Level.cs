@@ -338,6 +338,7 @@ namespace Starcrossed
                 float val = Vector2.Distance(startPosition, asteroids[i].Position);
                 if (smallestNumber > val || smallestNumber == -1) { smallestNumber = val; ID = i; }
             }
+            if (ID == -1) return; //a level without asteroids has no start asteroid
             asteroids[ID].Type = AsteroidType.Start;
             startAsteroid = asteroids[ID];
         }

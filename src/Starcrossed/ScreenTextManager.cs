@@ -39,6 +39,7 @@ namespace Starcrossed
 
         public static void Add(Vector2 Position, string Text, Color Color, float Size)
         {
+            if (FreeTexts.Count == 0) return; //every text is showing: leave this one out
             ScreenTextPool[FreeTexts.Dequeue()].Activate(Position , Text, Color,Size);
         }
 

@@ -85,6 +85,7 @@ namespace Starcrossed.Tests
             Assert.Equal(6, Level.MaxCoins);
             Assert.Equal(0.7f * 1280, level.Suns[0].Size, 2);
             Assert.Equal(3.5f * 512, level.PlayAreaCircles[0].Size, 2);
+            Assert.Empty(LevelDataLoader.GetLevel(99).Asteroids);
         }
 
         /// <summary>
@@ -170,6 +171,29 @@ namespace Starcrossed.Tests
         }
 
         [Fact]
+        public void ParticlesAndTextsPastTheirPoolsAreLeftOut()
+        {
+            //six explosions take more than the 700 pooled particles, 21 coins more than the 20 texts
+            ParticleEffect.Reset();
+            for (int i = 0; i < 6; i++)
+            {
+                ParticleEffect.CreateNewExplosion(Vector2.Zero, new Vector2(0, -1), 1);
+            }
+            ParticleEffect.Reset();
+            Score score = new Score();
+            score.Init();
+            for (int i = 0; i < 21; i++)
+            {
+                score.AddWithoutMultiplier(10, Vector2.Zero);
+            }
+            Assert.Equal(210, score.TotalScore);
+            for (int i = 0; i <= 30; i++)
+            {
+                ScreenTextManager.Update();
+            }
+        }
+
+        [Fact]
         public void FlightAndLandingBonusesBeginPastTheirThresholds()
         {
             AerialBonus.Reset(Vector2.Zero);
@@ -205,6 +229,8 @@ namespace Starcrossed.Tests
             Assert.Equal("007", new StringBuilder().Concat(7, 3).ToString());
             Assert.Equal("-005", new StringBuilder().Concat(-5, 3).ToString());
             Assert.Equal("FF", new StringBuilder().Concat(255u, 0, '0', 16).ToString());
+            Assert.Equal("-0.50", new StringBuilder().Concat(-0.5f, 2).ToString());
+            Assert.Equal("1.05000", new StringBuilder().Concat(1.05f, 5).ToString());
         }
     }
 }

@@ -105,7 +105,7 @@ namespace Starcrossed
             texture = tex;
             clip = Clip;
             Center = pos;
-            Origin = new Vector2(ContentHandler.GetTexture2D(texture).Width * 0.5f, ContentHandler.GetTexture2D(texture).Height * 0.5f);
+            Origin = new Vector2(Clip.Width * 0.5f, Clip.Height * 0.5f);
             rotation = 0;
             color = Color.White;
         }

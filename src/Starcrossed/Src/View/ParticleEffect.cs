@@ -216,11 +216,13 @@ public static class ParticleEffect
 
 	private static void NewParticle(Vector2 Position, int Lifetime, Vector2 Movement, float SlowDownRate, float Scale, float EndScale, float Angle, float EndAngle, Rectangle? Clip, Color Colour, Color EndColour)
 	{
+		if (FreeParticles.Count == 0) return; //every particle is in use: leave this one out
 		int newparticlenumber = FreeParticles.Dequeue();
 		ParticlePool[newparticlenumber].Activate(Position, Lifetime, Movement, SlowDownRate, Scale, EndScale, Angle, EndAngle, Clip, Colour, EndColour);
 	}
 	private static void NewGUIParticle(Vector2 Position, int Lifetime, Vector2 Movement, float SlowDownRate, float Scale, float EndScale, float Angle, float EndAngle, Rectangle? Clip, Color Colour, Color EndColour)
 	{
+		if (FreeParticles.Count == 0) return; //every particle is in use: leave this one out
 		int newparticlenumber = FreeParticles.Dequeue();
 		ParticlePool[newparticlenumber].ActivateGUI(Position, Lifetime, Movement, SlowDownRate, Scale, EndScale, Angle, EndAngle, Clip, Colour, EndColour);
 	}
