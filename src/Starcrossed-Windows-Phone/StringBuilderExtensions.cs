@@ -96,6 +96,8 @@ namespace Starcrossed
             }
             else
             {
+                // round before the value is split, so that a carry reaches the integer part
+                float_val = (float)Math.Round(float_val, (int)Math.Min(decimal_places, 15), MidpointRounding.AwayFromZero);
                 int int_val = (int)float_val;
                 uint decimal_pad = decimal_places;
 

@@ -179,6 +179,7 @@ namespace Starcrossed.Tests
             {
                 ParticleEffect.CreateNewExplosion(Vector2.Zero, new Vector2(0, -1), 1);
             }
+            Assert.Equal(ParticleEffect.ParticleCount, ParticleEffect.ActiceCount);
             ParticleEffect.Reset();
             Score score = new Score();
             score.Init();
@@ -231,6 +232,7 @@ namespace Starcrossed.Tests
             Assert.Equal("FF", new StringBuilder().Concat(255u, 0, '0', 16).ToString());
             Assert.Equal("-0.50", new StringBuilder().Concat(-0.5f, 2).ToString());
             Assert.Equal("1.05000", new StringBuilder().Concat(1.05f, 5).ToString());
+            Assert.Equal("1.00000", new StringBuilder().Concat(0.999999f, 5).ToString());
         }
     }
 }

@@ -192,7 +192,7 @@ public static class ParticleEffect
 	}
 	public static int ActiceCount
 	{
-		get { return FreeParticles.Count; }
+		get { return ParticlePool.Length - FreeParticles.Count; }
 	}
 	public static void Init()
 	{
