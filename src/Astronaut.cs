@@ -157,7 +157,7 @@ namespace Starcrossed
 		public void EndLevel()
 		{
 			if (CalculateScores) {
-				TimeBonus = ((int)(Level.MaxCoins * (50) - myTimer.CurrentTime.TotalSeconds * 100));
+				TimeBonus = (int)(Level.MaxCoins * 50 - myTimer.CurrentTime.TotalSeconds * TimeMultiplier);
 				if (TimeBonus < 0) 
 				{
 					TimeBonus = 0;
@@ -268,7 +268,7 @@ namespace Starcrossed
 						WalkOnSurface ();
 					}
 					if (snap.Type == AsteroidType.Home && ingamestate != InGameState.GameEndFailure) {
-						myScore.AddWithoutMultiplier (100, new Vector2 (snap.Position.X + 400, snap.Position.Y));
+						myScore.AddWithoutMultiplier (LevelCompleteBonus, new Vector2 (snap.Position.X + 400, snap.Position.Y));
 						ingamestate = InGameState.GameEndSuccess;
 						AudioHandler.PlaySoundEffect ("Sounds/level_complete_fanfare");
 					}
@@ -428,7 +428,7 @@ namespace Starcrossed
 						new Vector2 (size, size),
 						drawsize + (drawsize / 3),
 						SpriteEffects.None,
-						slowdownrate
+						0.01f
 					);
 				}
 
@@ -822,7 +822,7 @@ namespace Starcrossed
 			{
 
 				if (CollisionHelper.CircleCollision (coins [c].Position, position, coins [c].Size, size)) {
-					if (coins [c].Score == FramesBetweenDustClouds) {
+					if (coins [c].Score == 10) {
 						ParticleEffect.CreateCollectSparkles (coins [c].Position, myScore.GetMultiplier);
 					} else {
 						ParticleEffect.CreateBigStarCollectSparkles (coins [c].Position);

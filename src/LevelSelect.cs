@@ -750,7 +750,7 @@ namespace Starcrossed
                             {
                                 if (j < 3)
                                 {
-                                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/star_award"), Levels[i].Sprite.Position + new Vector2(65 + (startTransitionmax * j), -22), null, Color.FromNonPremultiplied(255, 255, 255, selectitemalpha), 0, new Vector2(0, 32), 0.75f, SpriteEffects.None, 1.0f);
+                                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/star_award"), Levels[i].Sprite.Position + new Vector2(65 + (50 * j), -22), null, Color.FromNonPremultiplied(255, 255, 255, selectitemalpha), 0, new Vector2(0, 32), 0.75f, SpriteEffects.None, 1.0f);
                                 }
                             }
                         }

@@ -372,9 +372,9 @@ namespace Starcrossed {
 					creditsitems[i].Move(new Vector2(creditswidth, 0));
 			}
 			creditsScrollSpeed = MathHelper.Lerp(creditsScrollSpeed, 0, 0.1f);
-			if ( creditsPositionY > 920 )
+			if ( creditsPositionY > CreditsItem.bottomscrollLimit )
 				creditsPositionY -= CreditsItem.limitjump.Y;
-			else if ( creditsPositionY < -240 )
+			else if ( creditsPositionY < CreditsItem.topscrollLimit )
 				creditsPositionY += CreditsItem.limitjump.Y;
 			#endregion
 		}

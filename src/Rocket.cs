@@ -46,7 +46,7 @@ namespace Starcrossed
             }
             else
             {
-                light.SetBrightness((1 - ((lifeTime - 50f) / (40f))) * 0.8f);
+                light.SetBrightness((1 - ((lifeTime - explosionStartTime) / 40f)) * 0.8f);
                 if (lifeTime == explosionStartTime)
                 {
                     light.SetRange(800);
@@ -59,11 +59,11 @@ namespace Starcrossed
             for (int i = level.Asteroids.Count - 1; i > -1; i--)
             {
                 float dist = Vector2.Distance(position, level.Asteroids[i].Position);
-                if (dist < level.Asteroids[i].Size + 16)
+                if (dist < level.Asteroids[i].Size + size)
                 {
                     if (level.Asteroids[i].Type != AsteroidType.BlackHole)
                     {
-                        position = level.Asteroids[i].Position + Vector2.Normalize(position - level.Asteroids[i].Position) * (level.Asteroids[i].Size + 16);
+                        position = level.Asteroids[i].Position + Vector2.Normalize(position - level.Asteroids[i].Position) * (level.Asteroids[i].Size + size);
                         explosiondir = position - level.Asteroids[i].Position;
                         if (lifeTime < explosionStartTime)
                         {
@@ -115,7 +115,7 @@ namespace Starcrossed
             for (int i = 0; i < level.Suns.Count; i++)
             {
                 float dist = Vector2.Distance(position, level.Suns[i].Position);
-                if (dist < level.Suns[i].OrbSize + 16)
+                if (dist < level.Suns[i].OrbSize + size)
                 {
                     if (lifeTime < explosionStartTime)
                     {

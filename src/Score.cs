@@ -92,7 +92,7 @@ namespace Starcrossed
 
             if (multiplier < multipliermax)
             {
-                if (add == multipliermax)
+                if (add == 10)
                 {
                     AudioHandler.PlaySoundEffect("Sounds/coin_get", 1, steps[multiplier - 1], 0);
                 }
@@ -103,7 +103,7 @@ namespace Starcrossed
             }
             else
             {
-                if (add == multipliermax)
+                if (add == 10)
                 {
                     jingledir = jinglenumber == 2 ? !jingledir : jingledir;
                     jinglenumber = jinglenumber == 2 ? jingledir ? 1 : 3 : 2;

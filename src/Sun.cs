@@ -22,7 +22,7 @@ namespace Starcrossed
             angle += 0.005f;
             angle = angle > MathHelper.TwoPi ? angle - MathHelper.TwoPi : angle;
 
-            rayscale = (float)Math.Sin(angle * sunOrbSizeDivide) * 250;
+            rayscale = (float)Math.Sin(angle * 20) * 250;
         }
 
         public static void ResetDrawOrder()

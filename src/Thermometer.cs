@@ -37,10 +37,10 @@ namespace Starcrossed
         {
             if (MathHelper.Distance(CurrentTemp, maximum) < rumblestart)
                 Camera.Rumble(((rumblestart - MathHelper.Distance(CurrentTemp, maximum)) / rumblestart) * rumblestrenght);
-            else if (MathHelper.Distance(CurrentTemp, 0) < rumblestart)
-                    Camera.Rumble(((rumblestart - MathHelper.Distance(CurrentTemp, 0)) / rumblestart) * rumblestrenght);
+            else if (MathHelper.Distance(CurrentTemp, minimum) < rumblestart)
+                    Camera.Rumble(((rumblestart - MathHelper.Distance(CurrentTemp, minimum)) / rumblestart) * rumblestrenght);
 
-                CurrentTemp = MathHelper.Clamp(CurrentTemp, 0, 250);
+                CurrentTemp = MathHelper.Clamp(CurrentTemp, minimum, maximum);
         }
 
         #endregion
@@ -49,12 +49,12 @@ namespace Starcrossed
         public float Temperature
         {
             get { return CurrentTemp; }
-            set { CurrentTemp = MathHelper.Clamp(value, 0, 250); }
+            set { CurrentTemp = MathHelper.Clamp(value, minimum, maximum); }
         }
 
         public float Min
         {
-            get { return 0; }
+            get { return minimum; }
         }
         public float Half
         {
@@ -62,7 +62,7 @@ namespace Starcrossed
         }
         public float Max
         {
-            get { return 250; }
+            get { return maximum; }
         }
         #endregion
     }
