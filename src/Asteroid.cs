@@ -140,22 +140,22 @@ namespace Starcrossed
                 {
                     if (type == AsteroidType.Exploding)
                     {
-                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position+explodingshake, new Rectangle?((!cold) ? hotexplosiveglowRect : coldexplosiveglowRect), Color.FromNonPremultiplied(255, 255, 255, (int)((Math.Sin((double)blackholeangle) + 1.0) * 128.0)), 0f, new Vector2(sizeMultiplier, sizeMultiplier), scaleSize, SpriteEffects.None, 0.1f);
+                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position+explodingshake, (!cold) ? hotexplosiveglowRect : coldexplosiveglowRect, Color.FromNonPremultiplied(255, 255, 255, (int)((Math.Sin(blackholeangle) + 1.0) * 128.0)), 0f, new Vector2(sizeMultiplier, sizeMultiplier), scaleSize, SpriteEffects.None, 0.1f);
                     }
                     if (type != AsteroidType.Safe)
                     {
-                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, new Rectangle?(gravityfieldRect), Color.FromNonPremultiplied(255, 255, 255, 156), blackholeangle, new Vector2(spritesize, spritesize), scaleSize * gravityFieldMultiplier * 0.5f, SpriteEffects.None, 0.15f);
+                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, gravityfieldRect, Color.FromNonPremultiplied(255, 255, 255, 156), blackholeangle, new Vector2(spritesize, spritesize), scaleSize * gravityFieldMultiplier * 0.5f, SpriteEffects.None, 0.15f);
                     }
                     else
                     {
-                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, new Rectangle?(safe_fieldRect), Color.White, blackholeangle, new Vector2(spritesize, spritesize), scaleSize * gravityFieldMultiplier * 0.5f, SpriteEffects.None, 0.13f);
-                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, new Rectangle?(safe_fieldeffectRect), Color.FromNonPremultiplied(255, 255, 255, 200 - (int)((blackholeangle / MathHelper.TwoPi) * 150)), 0f, new Vector2(spritesize, spritesize), scaleSize * gravityFieldMultiplier * 0.5f * ((blackholeangle / MathHelper.TwoPi)), SpriteEffects.None, 0.14f);
+                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, safe_fieldRect, Color.White, blackholeangle, new Vector2(spritesize, spritesize), scaleSize * gravityFieldMultiplier * 0.5f, SpriteEffects.None, 0.13f);
+                        spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, safe_fieldeffectRect, Color.FromNonPremultiplied(255, 255, 255, 200 - (int)((blackholeangle / MathHelper.TwoPi) * 150)), 0f, new Vector2(spritesize, spritesize), scaleSize * gravityFieldMultiplier * 0.5f * ((blackholeangle / MathHelper.TwoPi)), SpriteEffects.None, 0.14f);
                     }
-                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), type != AsteroidType.Exploding ? position : position + explodingshake, new Rectangle?(clippingRect), Color.White, 0f, new Vector2(clippingRect.Width*0.5f, clippingRect.Height*0.5f), drawScale, SpriteEffects.None, 0.11f);
+                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), type != AsteroidType.Exploding ? position : position + explodingshake, clippingRect, Color.White, 0f, new Vector2(clippingRect.Width*0.5f, clippingRect.Height*0.5f), drawScale, SpriteEffects.None, 0.11f);
                 }
                 else
                 {
-                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, new Rectangle?(blackholeRect), Color.White, blackholeangle, new Vector2(spritesize,spritesize), scaleSize * gravityFieldMultiplier * 0.5f, SpriteEffects.None, 0.12f);
+                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/asteroids"), position, blackholeRect, Color.White, blackholeangle, new Vector2(spritesize,spritesize), scaleSize * gravityFieldMultiplier * 0.5f, SpriteEffects.None, 0.12f);
                 }
             }
         }
@@ -165,8 +165,8 @@ namespace Starcrossed
             {
                 if (type == AsteroidType.Home)
                 {
-                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/lamb_sheet"), position, new Rectangle?(new Rectangle(animations.ClipRectangle.X, 64, animations.ClipRectangle.Width, animations.ClipRectangle.Height)), Color.White, sheepangle * 1.1f+MathHelper.Pi, new Vector2(32f,sheepdistance), scaleSize, SpriteEffects.None, 0.0097f);
-                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/lamb_sheet"), position, new Rectangle?(animations.ClipRectangle), Color.White, sheepangle, new Vector2(32f, sheepdistance), scaleSize, SpriteEffects.None, 0.0098f);
+                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/lamb_sheet"), position, new Rectangle(animations.ClipRectangle.X, 64, animations.ClipRectangle.Width, animations.ClipRectangle.Height), Color.White, sheepangle * 1.1f+MathHelper.Pi, new Vector2(32f,sheepdistance), scaleSize, SpriteEffects.None, 0.0097f);
+                    spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/lamb_sheet"), position, animations.ClipRectangle, Color.White, sheepangle, new Vector2(32f, sheepdistance), scaleSize, SpriteEffects.None, 0.0098f);
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace Starcrossed
             color = Color.White;
             faded = Faded;
             if (ClipRect != null)
-                cliprectangle = ((Rectangle)ClipRect);
+                cliprectangle = ClipRect;
 
             Update();
         }

@@ -22,7 +22,7 @@ namespace Starcrossed
         public static void Initialize(int ViewWidth, int ViewHeight)
         {
             screenDimensions = new Rectangle(0, 0, ViewWidth, ViewHeight);
-            screencenter = new Vector3((float)ViewWidth * 0.5f, (float)ViewHeight * 0.5f, 0);
+            screencenter = new Vector3(ViewWidth * 0.5f, ViewHeight * 0.5f, 0);
             screencenterV2 = new Vector2(screencenter.X, screencenter.Y);
             position = Vector2.Zero;
             zoom = maxZoom;

@@ -34,9 +34,9 @@ namespace Starcrossed
                     float angle = (float)Math.Atan2(direction.Y, direction.X) + MathHelper.PiOver2;
                     int intensity = (int)((255 * brightness) - MathHelper.Clamp((direction.Length() - asteroids[i].Size) / range * (255 * brightness), 0, 255));
                     spritebatch.Draw(ContentHandler.GetTexture2D("Graphics/light"), asteroids[i].Position,
-                        null, Color.FromNonPremultiplied((int)(color.R),
-                        (int)(color.G),
-                        (int)(color.B),
+                        null, Color.FromNonPremultiplied(color.R,
+                        color.G,
+                        color.B,
                         intensity), angle, new Vector2(64, 64), asteroids[i].Scale, SpriteEffects.None, 0.03f + (depthindex / 100000f));
                 }
             }

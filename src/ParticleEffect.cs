@@ -132,9 +132,9 @@ public static class ParticleEffect
 		{
 			position += movement;
 			movement = Vector2.Lerp(movement, Vector2.Zero, slowdownrate);
-			angle = MathHelper.Lerp(startangle, endangle, ((float)lifetime / (float)endlifetime));
-			scale = MathHelper.Lerp(startscale, endscale, ((float)lifetime / (float)endlifetime));
-			colour = Color.Lerp(startcolour, endcolour, ((float)lifetime / (float)endlifetime));
+			angle = MathHelper.Lerp(startangle, endangle, ((float)lifetime / endlifetime));
+			scale = MathHelper.Lerp(startscale, endscale, ((float)lifetime / endlifetime));
+			colour = Color.Lerp(startcolour, endcolour, ((float)lifetime / endlifetime));
 			if (lifetime < endlifetime)
 			{
 				lifetime++;
@@ -155,7 +155,7 @@ public static class ParticleEffect
 					cliprectangle, colour,
 					angle, origin,
 					scale,
-					SpriteEffects.None, 0.11f - ((float)draworderindex * 0.00001f)); //adding to draw depth to help with the z buffering issue
+					SpriteEffects.None, 0.11f - (draworderindex * 0.00001f)); //adding to draw depth to help with the z buffering issue
 			}
 
 		}
@@ -165,7 +165,7 @@ public static class ParticleEffect
 				cliprectangle, colour,
 				angle, origin,
 				scale,
-				SpriteEffects.None, 0.11f - ((float)draworderindex * 0.00001f)); //adding to draw depth to help with the z buffering issue
+				SpriteEffects.None, 0.11f - (draworderindex * 0.00001f)); //adding to draw depth to help with the z buffering issue
 		}
 	}
 
@@ -284,7 +284,7 @@ public static class ParticleEffect
 
 		for (int i = 0; i < 10; i++)
 		{
-			Vector2 deprisdirection = Vector2.Transform(Direction, Matrix.CreateRotationZ(Utils.RandomFloat(0, 1) * (float)Math.PI - (float)Math.PI / 2));
+			Vector2 deprisdirection = Vector2.Transform(Direction, Matrix.CreateRotationZ(Utils.RandomFloat(0, 1) * MathHelper.Pi - MathHelper.PiOver2));
 			NewParticle(Position, Utils.RandomInt(30, 35), deprisdirection * Utils.RandomInt(10, 20) * ExplosionSize, 0.01f, Utils.RandomInt(10, 20) * 0.1f * ExplosionSize, 0, Utils.RandomAngle, Utils.RandomAngle, deprisRect, new Color(255, 255, 255, 255), new Color(255, 255, 255, 255));
 		}
 

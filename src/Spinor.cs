@@ -83,7 +83,7 @@ namespace Starcrossed
         //Finally, the Angle :D
         public float Angle
         {
-            get { return (float)(Math.Atan2((double)complex, (double)real) * 2); }
+            get { return (float)(Math.Atan2(complex, real) * 2); }
         }
 
         //lerp and slerp are useful, so let's do them

@@ -79,7 +79,7 @@ namespace Starcrossed
                 float fraction;
                 Vector2 Origin = new Vector2(8f, 8f);
 
-                float total = (float)positions.Count;
+                float total = positions.Count;
                 for (p = 0; p < total - 1; p++)
                 {
                     pos1 = positions[p];

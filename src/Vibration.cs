@@ -33,7 +33,7 @@ namespace Starcrossed
             {
                 if (num > 0)
                 {
-                    vc.Start(TimeSpan.FromMilliseconds((double)num));
+                    vc.Start(TimeSpan.FromMilliseconds(num));
                 }
             }
         }
@@ -42,7 +42,7 @@ namespace Starcrossed
         {
             if (vibrateOn)
             {
-                vc.Start(TimeSpan.FromMilliseconds((double)300));
+                vc.Start(TimeSpan.FromMilliseconds(300));
             }
         }
 
@@ -50,8 +50,8 @@ namespace Starcrossed
         {
             if (vibrateOn)
             {
-                vc.Start(TimeSpan.FromMilliseconds((double)55));
-                vc.Start(TimeSpan.FromMilliseconds((double)5));
+                vc.Start(TimeSpan.FromMilliseconds(55));
+                vc.Start(TimeSpan.FromMilliseconds(5));
             }
         }
     }
