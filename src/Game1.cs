@@ -196,10 +196,7 @@ namespace Starcrossed
                                 
 
                                 //check cancel button
-                                GamePadState padState = GamePad.GetState(PlayerIndex.One);
-                                GamePadButtons buttons = padState.Buttons;
-
-                                if (buttons.Back == ButtonState.Pressed)
+                                if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
                                 {
                                     gamestate = GameState.Paused;
                                 }

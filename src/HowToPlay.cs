@@ -35,8 +35,7 @@ namespace Starcrossed
         {
             foreach (GestureSample gestureSample in TouchHandler.GestureList)
             {
-                GestureType gt = gestureSample.GestureType;
-                switch (gt)
+                switch (gestureSample.GestureType)
                 {
                     case GestureType.Tap:
                         menu.CheckButtonPress(new Point((int)gestureSample.Position.X, (int)gestureSample.Position.Y));

@@ -75,7 +75,6 @@ namespace Starcrossed
             playareacircles = new List<PlayAreaCircle>();
             checkpoints = new List<CheckPoint>();
             Ranks = new List<int>();
-            EndArrow = new Indicator();
             customimages = new List<TutorialImage>();
 
             EndArrow = new Indicator();

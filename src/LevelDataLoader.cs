@@ -109,8 +109,7 @@ namespace Starcrossed
                         checkpoints.Add(new CheckPoint(oak,tekoaly,s));
                     }
 
-                    Level retlevel = new Level(LevelNumber, Name, StartPos, asteroids, coins, suns, circles, checkpoints, images, coinamount);
-                    return retlevel;
+                    return new Level(LevelNumber, Name, StartPos, asteroids, coins, suns, circles, checkpoints, images, coinamount);
                 }
             }
             else

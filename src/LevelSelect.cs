@@ -816,17 +816,10 @@ namespace Starcrossed
             if (leaderboards != null)
             {
                 IEnumerable<XElement> levelsdata = leaderboards.Document.Descendants(XName.Get("Level"));
-                XElement lvl;
 
                 foreach (XElement element in levelsdata)
                 {
-                    lvl = null;
-                    lvl = element;
-
-                    if (lvl != null)
-                    {
-                        stars += int.Parse(lvl.Element(XName.Get("HighScore")).Value);
-                    }
+                    stars += int.Parse(element.Element(XName.Get("HighScore")).Value);
                 }
             }
 

@@ -475,7 +475,7 @@ namespace Starcrossed {
 			}
 
 			public void Move(Vector2 position) {
-				currentpos = position + originalpos; ;
+				currentpos = position + originalpos;
 				if ( currentpos.Y > bottomscrollLimit )
 					currentpos -= limitjump;
 				else if ( currentpos.Y < topscrollLimit )

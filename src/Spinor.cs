@@ -61,7 +61,7 @@ namespace Starcrossed
         //Squared length
         public float LengthSquared
         {
-            get { return (real * real + complex * complex); ; }
+            get { return (real * real + complex * complex); }
         }
 
         //normalize, simple!

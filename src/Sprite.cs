@@ -20,8 +20,7 @@ namespace Starcrossed
         {
             get
             {
-                Rectangle Rct = new Rectangle((int)(Center.X - clip.Width * 0.5f * scale.X), (int)(Center.Y - clip.Height * 0.5f * scale.Y), (int)(clip.Width * Scale.X), (int)(clip.Height * Scale.Y));
-                return Rct;
+                return new Rectangle((int)(Center.X - clip.Width * 0.5f * scale.X), (int)(Center.Y - clip.Height * 0.5f * scale.Y), (int)(clip.Width * Scale.X), (int)(clip.Height * Scale.Y));
             }
         }
         /// <summary>
