@@ -173,8 +173,8 @@ namespace Starcrossed
                     SoundEffects.Add(path, Content.Load<SoundEffect>(path));
                 }
 
-                float pan = MathHelper.Clamp(1 - Vector2.Distance(pointA, pointB) / SoundRange, 0, 1);
-                SoundEffects[path].Play(pan, Utils.RandomFloat(-0.5f, 0.5f), 0);
+                float volume = MathHelper.Clamp(1 - Vector2.Distance(pointA, pointB) / SoundRange, 0, 1);
+                SoundEffects[path].Play(volume, Utils.RandomFloat(-0.5f, 0.5f), 0);
             }
         }
 

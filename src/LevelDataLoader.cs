@@ -40,14 +40,14 @@ namespace Starcrossed
                 List<Sun> suns = new List<Sun>();
                 List<PlayAreaCircle> circles = new List<PlayAreaCircle>();
                 List<CheckPoint> checkpoints = new List<CheckPoint>();
-                List<int> coinamount = new List<int>();
+                List<int> ranks = new List<int>();
                 List<TutorialImage> images = new List<TutorialImage>();
 
 
-                var asteroidss = level.Descendants(XName.Get("Asteroid"));
+                var _asteroids = level.Descendants(XName.Get("Asteroid"));
                 Asteroid.ResetRandom();
 
-                foreach (var item in asteroidss)
+                foreach (var item in _asteroids)
                 {
                     AsteroidType type = (AsteroidType)int.Parse(item.Element("Type").Value);
                     Vector2 position = ParseVector2(item.Element("Position").Value);
@@ -63,16 +63,16 @@ namespace Starcrossed
                     images.Add(image);
                 }
 
-                var _coins = level.Descendants(XName.Get("Ranks"));
-                foreach (var item in _coins)
+                var _ranks = level.Descendants(XName.Get("Ranks"));
+                foreach (var item in _ranks)
                 {
-                    coinamount.Add(int.Parse(item.Element("Silver").Value));
-                    coinamount.Add(int.Parse(item.Element("Gold").Value));
-                    coinamount.Add(int.Parse(item.Element("Platinum").Value));
+                    ranks.Add(int.Parse(item.Element("Silver").Value));
+                    ranks.Add(int.Parse(item.Element("Gold").Value));
+                    ranks.Add(int.Parse(item.Element("Platinum").Value));
 
                 }
-                var _Coins = level.Descendants(XName.Get("Coin"));
-                foreach (var item in _Coins)
+                var _coins = level.Descendants(XName.Get("Coin"));
+                foreach (var item in _coins)
                 {
                     Vector2 Pos = ParseVector2(item.Element("Position").Value);
                     int type = int.Parse(item.Element("Type").Value);
@@ -81,16 +81,16 @@ namespace Starcrossed
 
                 
 
-                var _asuns = level.Descendants(XName.Get("Sun"));
-                foreach (var item in _asuns)
+                var _suns = level.Descendants(XName.Get("Sun"));
+                foreach (var item in _suns)
                 {
                     Vector2 v = ParseVector2(item.Element("Position").Value);
                     float s = ParseFloat(item.Element("Size").Value) * 1280;
                     suns.Add(new Sun(v, s));
                 }
-                var circe = level.Descendants(XName.Get("BoundingCircle"));
+                var _circles = level.Descendants(XName.Get("BoundingCircle"));
                 {
-                    foreach (var item in circe)
+                    foreach (var item in _circles)
                     {
                         Vector2 v = ParseVector2(item.Element("Position").Value);
                         float s = ParseFloat(item.Element("Size").Value) * 512;
@@ -98,18 +98,18 @@ namespace Starcrossed
                         circles.Add(new PlayAreaCircle(v, s));
                     }
                 }
-                var cpoints = level.Descendants(XName.Get("Checkpoint"));
+                var _checkpoints = level.Descendants(XName.Get("Checkpoint"));
                 {
-                    foreach (var item in cpoints)
+                    foreach (var item in _checkpoints)
                     {
-                        Vector2 oak = ParseVector2(item.Element("FlagPosition").Value);
-                        Vector2 tekoaly = ParseVector2(item.Element("CirclePosition").Value);
+                        Vector2 flagPosition = ParseVector2(item.Element("FlagPosition").Value);
+                        Vector2 circlePosition = ParseVector2(item.Element("CirclePosition").Value);
                         float s = ParseFloat(item.Element("CircleSize").Value) * 64;
 
-                        checkpoints.Add(new CheckPoint(oak,tekoaly,s));
+                        checkpoints.Add(new CheckPoint(flagPosition,circlePosition,s));
                     }
 
-                    return new Level(LevelNumber, Name, StartPos, asteroids, coins, suns, circles, checkpoints, images, coinamount);
+                    return new Level(LevelNumber, Name, StartPos, asteroids, coins, suns, circles, checkpoints, images, ranks);
                 }
             }
             else

@@ -797,7 +797,7 @@ namespace Starcrossed
 
         public static int GetTotalScore()
         {
-            int stars = 0;
+            int totalscore = 0;
 
             XDocument leaderboards = null;
 
@@ -819,11 +819,11 @@ namespace Starcrossed
 
                 foreach (XElement element in levelsdata)
                 {
-                    stars += int.Parse(element.Element(XName.Get("HighScore")).Value);
+                    totalscore += int.Parse(element.Element(XName.Get("HighScore")).Value);
                 }
             }
 
-            return stars;
+            return totalscore;
         }
 
     }

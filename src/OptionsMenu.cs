@@ -441,8 +441,8 @@ namespace Starcrossed {
 			public const float bottomscrollLimit = 920;
 			public const float topscrollLimit = -240;
 			public static Vector2 limitjump = new Vector2(0, bottomscrollLimit - topscrollLimit);
-			private static string captiontexture = "Graphics/Fonts/fontsheet";
-			private static string basictexture = "Graphics/Fonts/fontsheet_slim";
+			private static string captionfont = "Graphics/Fonts/fontsheet";
+			private static string basicfont = "Graphics/Fonts/fontsheet_slim";
 			private string text;
 			private Sprite image;
 			private string font;
@@ -464,9 +464,9 @@ namespace Starcrossed {
 			public CreditsItem(string Text, bool IsCaption, Vector2 Position, float Scale) {
 				text = Text;
 				if ( IsCaption )
-					font = captiontexture;
+					font = captionfont;
 				else
-					font = basictexture;
+					font = basicfont;
 				textorigin = ContentHandler.GetSpriteFont(font).MeasureString(text) * 0.5f;
 				textscale = Scale;
 				originalpos = Position;

@@ -29,8 +29,8 @@ namespace Starcrossed
             {
                 time = value;
                 timestring = time.Minutes.ToString() + ":" + (time.Seconds < 10 ? "0" + time.Seconds.ToString() : time.Seconds.ToString());
-                int tenths = (int)(time.Milliseconds / 10.0f);
-                timehundrethsString = "." + (tenths < 10 ? "0" + tenths.ToString() : tenths.ToString());
+                int hundredths = (int)(time.Milliseconds / 10.0f);
+                timehundrethsString = "." + (hundredths < 10 ? "0" + hundredths.ToString() : hundredths.ToString());
             }
         }
 

@@ -27,13 +27,13 @@ namespace Starcrossed
             }
         }
 
-        public static void DistantExplosion(int num)
+        public static void DistantExplosion(int milliseconds)
         {
             if (vibrateOn)
             {
-                if (num > 0)
+                if (milliseconds > 0)
                 {
-                    vc.Start(TimeSpan.FromMilliseconds(num));
+                    vc.Start(TimeSpan.FromMilliseconds(milliseconds));
                 }
             }
         }
