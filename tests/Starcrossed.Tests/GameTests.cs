@@ -7,7 +7,7 @@ using Xunit;
 namespace Starcrossed.Tests
 {
     /// <summary>
-    /// The jobs of ../shared/JOBS.md, one test each, and the branches they rest on, played through the one Game1
+    /// What a player and the phone do, one test each, and the branches they rest on, played through the one Game1
     /// that Program joins to the phone's stand-ins. They run as written; Back on the main menu ends the game, so it is last.
     /// </summary>
     [Collection("Phone")]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Starcrossed.Tests
 {
     /// <summary>
-    /// The rules that the jobs rest on, through the game's own classes; none of these steps the game.
+    /// The rules that play rests on, through the game's own classes; none of these steps the game.
     /// </summary>
     [Collection("Phone")]
     public class RuleTests
