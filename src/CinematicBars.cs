@@ -62,7 +62,7 @@ namespace Starcrossed
         {
             if (fadein)
             {
-                barheight = (int)(MathHelper.Lerp(barheight, MaxBarHeight, 0.5f));
+                barheight = (int)System.Math.Ceiling(MathHelper.Lerp(barheight, MaxBarHeight, 0.5f));
             }
             else if(!fadein)
             {

@@ -112,7 +112,7 @@ namespace Starcrossed
 
                 for (int i = 0; i < colorArray.Length; i++)
                 {
-                    colorArray[i] = new Color(color.ToVector3());
+                    colorArray[i] = color;
                 }
 
                 t.SetData<Color>(colorArray);

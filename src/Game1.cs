@@ -45,6 +45,7 @@ namespace Starcrossed
                 if (ingamestate == InGameState.HowToPlay || ingamestate == InGameState.GamePlay || ingamestate == InGameState.GameStart)
                 {
                     gamestate = GameState.Paused;
+                    GameStateChanged(GameState.InGame);
                 }
             }
 
@@ -177,8 +178,10 @@ namespace Starcrossed
             {
                 case GameState.SplashScreen:
                     SplashScreen.Update(ref gamestate);
-                    GameStateChanged(previousgamestate);
-                    
+                    if (previousgamestate != gamestate)
+                    {
+                        GameStateChanged(previousgamestate);
+                    }
                     break;
                 case GameState.InGame:
                     ScreenTextManager.Update();

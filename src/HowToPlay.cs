@@ -72,7 +72,7 @@ namespace Starcrossed
             else
             {
                 howtoplaysprite.Strech(MathHelper.Lerp(howtoplaysprite.Scale.X, 1f, 0.3f));
-                howtoplaysprite.Color = Color.FromNonPremultiplied(255, 255, 255, (int)MathHelper.Lerp(howtoplaysprite.Color.A, 255, 0.3f));
+                howtoplaysprite.Color = Color.FromNonPremultiplied(255, 255, 255, (int)System.Math.Ceiling(MathHelper.Lerp(howtoplaysprite.Color.A, 255, 0.3f)));
             }
             menu.GetButton(okbutton).Sprite.Color = howtoplaysprite.Color;
         }

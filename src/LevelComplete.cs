@@ -315,7 +315,7 @@ namespace Starcrossed
             XElement currentLevel = null;
             foreach(var element in levelRoot)
             {
-                if(LevelNumber == int.Parse(element.Attribute(XName.Get("Number")).Value))
+                if(levelNum == int.Parse(element.Attribute(XName.Get("Number")).Value))
                 {
                     currentLevel = element;
                     break;

@@ -16,7 +16,11 @@ namespace Starcrossed
         public static Level GetLevel(int LevelNumber)
         {
             LevelComplete.Init(LevelNumber);
-            XDocument xDoc = XDocument.Load(TitleContainer.OpenStream("Content\\Levels\\LevelDefinitions.xml"));
+            XDocument xDoc;
+            using (Stream stream = TitleContainer.OpenStream("Content\\Levels\\LevelDefinitions.xml"))
+            {
+                xDoc = XDocument.Load(stream);
+            }
             var levels = xDoc.Document.Descendants(XName.Get("Level"));
             XElement level = null;
             foreach (var item in levels)

@@ -22,7 +22,11 @@ namespace Starcrossed
 
         public static void Init()
         {
-            XDocument doc = XDocument.Load(TitleContainer.OpenStream("Content\\Levels\\LevelDefinitions.xml"));
+            XDocument doc;
+            using (System.IO.Stream stream = TitleContainer.OpenStream("Content\\Levels\\LevelDefinitions.xml"))
+            {
+                doc = XDocument.Load(stream);
+            }
 
             IEnumerable<XElement> ld = doc.Document.Descendants(XName.Get("Level"));
             int num;

@@ -70,7 +70,7 @@ namespace Starcrossed
                     AudioHandler.PlaySoundEffect("Sounds/level_start_fanfare");
                 }
                 
-                Timer += timertick;
+                Timer = System.Math.Min(Timer + timertick, TimerMax);
                 if (Timer > ZoomStart)
                 {
                     Camera.Position = Vector2.Lerp(LevelCenter, StartPosition, (Timer - ZoomStart) / (float)(TimerMax - ZoomStart));

@@ -35,6 +35,7 @@ namespace Starcrossed
         public static void Init()
         {
             numerictotal = LevelSelect.GetTotalScore().ToString();
+            delay = 0;
         }
 
         public static void Update(ref GameState gamestate)

@@ -36,7 +36,7 @@ namespace Starcrossed
             get
             {
                 Spinor result = new Spinor(real, -complex);
-                return result.GetScale(result.LengthSquared);
+                return result.GetScale(1 / result.LengthSquared);
             }
         }
 

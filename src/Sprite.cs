@@ -46,11 +46,11 @@ namespace Starcrossed
 
         public float Width
         {
-            get { return ContentHandler.GetTexture2D(texture).Width * Scale.X; }
+            get { return clip.Width * Scale.X; }
         }
         public float Height
         {
-            get { return ContentHandler.GetTexture2D(texture).Height * Scale.Y; }
+            get { return clip.Height * Scale.Y; }
         }
 
         public Texture2D Texture 

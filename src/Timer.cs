@@ -97,7 +97,6 @@ namespace Starcrossed
 
         public void Draw(SpriteBatch sb, Vector2 position)
         {
-            position = new Vector2(10,0);
             sb.DrawString(ContentHandler.GetSpriteFont("Graphics/Fonts/fontsheet"), currentTimestring, position, Color.White);
         }
         public void DrawWithShadow(SpriteBatch sb, Vector2 position)

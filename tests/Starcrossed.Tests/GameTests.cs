@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
@@ -123,7 +124,12 @@ namespace Starcrossed.Tests
             phone.Until(() => phone.Screen != InGameState.GameStart, 60);
             phone.Input.Touch(TouchLocationState.Released, new Vector2(100, 100));
             Assert.Equal(InGameState.HowToPlay, phone.Screen);
+            //the zoom ends on the astronaut, not past him
+            Astronaut astronaut = (Astronaut)typeof(Game1).GetField("astronaut", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(phone.Game);
+            Assert.True(Vector2.Distance(astronaut.Position, Camera.Position) < 0.5f, "camera at " + Camera.Position);
             phone.Frames(20);
+            Sprite howtoplay = (Sprite)typeof(HowToPlay).GetField("howtoplaysprite", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(255, howtoplay.Color.A);
             phone.Tap(600, 425);
             phone.Until(() => phone.Screen == InGameState.GamePlay, 60);
         }
@@ -204,6 +210,17 @@ namespace Starcrossed.Tests
             Assert.Equal(GameState.Paused, Game1.CurrentState);
             Assert.Contains("vibrate stop", phone.Said());
             phone.Frames(20);
+            //the sprocket came in with the pause: its fan opens and vibration turns off and on again
+            phone.Tap(752, 432);
+            phone.Frames(30);
+            phone.Tap(752, 314);
+            phone.Frames(10);
+            Assert.False(Vibration.Vibrate);
+            phone.Tap(752, 314);
+            phone.Frames(10);
+            Assert.True(Vibration.Vibrate);
+            phone.Tap(752, 432);
+            phone.Frames(30);
             phone.Tap(528, 240);
             phone.Until(() => Game1.CurrentState == GameState.InGame, 30);
             Assert.Equal(InGameState.GamePlay, phone.Screen);
@@ -219,17 +236,23 @@ namespace Starcrossed.Tests
         public void TheTrialEndsAfterItsLastLevelAndATapReturnsToLevelSelect()
         {
             Assert.True(Game1.TRIAL);
-            phone.StartLastLevel();
-            Assert.Equal(LevelComplete.TRIALLEVELCOUNT, LevelSelect.LevelNumber);
-            phone.Fire(0, 1);
-            phone.Until(() => phone.Screen == InGameState.GameEndSuccess, 300);
-            phone.Frames(100);
+            //each time the trial ends, its screen takes no tap in its first second
+            for (int visit = 0; visit < 2; visit++)
+            {
+                phone.StartLastLevel();
+                Assert.Equal(LevelComplete.TRIALLEVELCOUNT, LevelSelect.LevelNumber);
+                phone.Fire(0, 1);
+                phone.Until(() => phone.Screen == InGameState.GameEndSuccess, 300);
+                phone.Frames(100);
 
-            phone.Tap(528, 416);
-            phone.Until(() => Game1.CurrentState == GameState.ProtoPlayGameEnd, 30);
-            phone.Frames(40);
-            phone.Tap(400, 240);
-            phone.Until(() => Game1.CurrentState == GameState.LevelSelect, 10);
+                phone.Tap(528, 416);
+                phone.Until(() => Game1.CurrentState == GameState.ProtoPlayGameEnd, 30);
+                phone.Tap(400, 240);
+                Assert.Equal(GameState.ProtoPlayGameEnd, Game1.CurrentState);
+                phone.Frames(40);
+                phone.Tap(400, 240);
+                phone.Until(() => Game1.CurrentState == GameState.LevelSelect, 10);
+            }
             Assert.True(Game1.TRIAL);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
@@ -44,6 +45,10 @@ namespace Starcrossed.Tests
             Assert.Equal(score.ToString(), Phone.Leaderboard(5).Element("HighScore").Value);
             Assert.Equal(stars.ToString(), Phone.Leaderboard(5).Element("Stars").Value);
             Assert.Equal("false", Phone.Leaderboard(6).Element("Locked").Value);
+            //the scores asked for are those of the level named, whichever level was played last
+            LevelComplete.Init(0);
+            LevelComplete.LoadScores(5);
+            Assert.Equal(score, LevelComplete.HighScore);
         }
 
         [Fact]
@@ -86,6 +91,29 @@ namespace Starcrossed.Tests
             Assert.Equal(0.7f * 1280, level.Suns[0].Size, 2);
             Assert.Equal(3.5f * 512, level.PlayAreaCircles[0].Size, 2);
             Assert.Empty(LevelDataLoader.GetLevel(99).Asteroids);
+            //neither the level select nor the loader keeps the file open
+            Assert.DoesNotContain(new DirectoryInfo("/proc/self/fd").GetFileSystemInfos(), fd => (fd.LinkTarget ?? "").EndsWith("LevelDefinitions.xml"));
+        }
+
+        [Fact]
+        public void GeneratedTexturesKeepTheirColoursTransparency()
+        {
+            ContentHandler.GenerateTexture2D("halfblack", phone.Game.GraphicsDevice, 1, 1, new Color(0, 0, 0, 128));
+            Color[] texel = new Color[1];
+            ContentHandler.GetTexture2D("halfblack").GetData(texel);
+            Assert.Equal(128, texel[0].A);
+        }
+
+        [Fact]
+        public void CinematicBarsFadeInToTheirFullHeight()
+        {
+            CinematicBars bars = new CinematicBars();
+            bars.FadeIn = true;
+            for (int i = 0; i < 10; i++)
+            {
+                bars.Update();
+            }
+            Assert.Equal(bars.MaxBarHeight, bars.BarHeight);
         }
 
         /// <summary>
@@ -220,6 +248,15 @@ namespace Starcrossed.Tests
         {
             Assert.Equal(Math.PI, Math.Abs(Spinor.Slerp2D(3f, -3f, 0.5f)), 3);
             Assert.Equal(0.5, Spinor.Slerp2D(0f, 1f, 0.5f), 3);
+        }
+
+        [Fact]
+        public void TheInverseOfASpinorUndoesIt()
+        {
+            Spinor spinor = new Spinor(1.2f).GetScale(2);
+            Spinor product = spinor * spinor.GetInvert;
+            Assert.Equal(1, product.Length, 4);
+            Assert.Equal(0, product.Angle, 4);
         }
 
         [Fact]
